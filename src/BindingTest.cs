@@ -14,6 +14,7 @@ public class BindingTest : MonoBehaviour
 		Characterinput = CutomInput.Characterinput;
 		options = new BindingListenOptions();
 		options.IncludeControllers = false;
+		Characterinput.ListenOptions = options;
 	}
 	/// <summary>
 	/// Rebinds only Jump. A found binding removes the other bindings of the same source type, so a

@@ -22,6 +22,7 @@ public class CutomInput : MonoBehaviour
 			// Other scripts read CutomInput.Characterinput. It is null until this Awake has run.
 			Characterinput = new CustomPlayerInput();
 			SetupControlls();
+			LoadBindings();
 			if (!PlayerPrefs.HasKey("Bindings"))
 			{
 				Debug.Log("PlayerPrefs hat KEIN key");

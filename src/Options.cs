@@ -46,6 +46,11 @@ public class Options : MonoBehaviour
 		{
 			DisplaySideSelector.items.Add("Monitor " + (i + 1));
 		}
+		resolutions = Screen.resolutions;
+		for (int i = 0; i < resolutions.Length; i++)
+		{
+			ResolutionSideSelector.items.Add(resolutions[i].width + " x " + resolutions[i].height);
+		}
 		pasteValues();
 	}
 	void pasteValues()

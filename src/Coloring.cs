@@ -1,0 +1,8 @@
+public enum Coloring
+{
+    defaultColor,
+    lightBlue,
+    orange,
+    red,
+    darkBlue
+}
