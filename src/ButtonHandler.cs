@@ -61,6 +61,8 @@ public class buttonhandler : MonoBehaviour
     }
     private void Awake()
     {
+        // File.Delete throws for a file in a folder that does not exist yet.
+        Directory.CreateDirectory(Application.persistentDataPath + "/images");
         if (!File.Exists(Application.persistentDataPath + "/savedata.txt"))
         {
             //enter newest app version

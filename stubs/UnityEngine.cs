@@ -44,7 +44,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal Engine.SceneInfo scene = Engine.activeScene;
-        bool activeSelf = true;
+        public bool activeSelf { get; private set; } = true;
         public string tag = "Untagged";
         public Transform transform { get; }
         public GameObject gameObject => this;
@@ -56,7 +56,7 @@ namespace UnityEngine
             transform = AddComponent<Transform>();
         }
 
-        public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => activeSelf && !destroyed && (transform?.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
