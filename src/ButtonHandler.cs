@@ -88,6 +88,7 @@ public class buttonhandler : MonoBehaviour
             string saveVersion = File.ReadAllText(Application.persistentDataPath + "/savedata.txt");
             if (saveVersion != Application.version)
             {
+                File.WriteAllText(Application.persistentDataPath + "/savedata.txt", Application.version);
                 for (int saveToDelete = 1; saveToDelete < 4; saveToDelete++)
                 {
                     try
