@@ -107,6 +107,8 @@ public class MovingPlatform : MonoBehaviour, IInteractable, IRewindable
                 if (waypoints.Length > 0)
                 {
 
+                    // At the start the loop always heads for the first waypoint, however many frames it stays there.
+                    currentWayPointAim = 0;
                     aim = waypoints[currentWayPointAim].position;
                     currentWayPointAim++;
 
