@@ -154,6 +154,7 @@ public class ObjectTests : Host
         Engine.Frames(25);
         Assert.Equal(Vector3.zero, At(mover));
         check.EnablePlatform();
+        Controls();
         Collider player = Player().GetComponent<Collider>();
         GameObject crate = Make("Crate");
         Collider box = Make("BoxCollider", crate).AddComponent<Collider>();
@@ -170,5 +171,142 @@ public class ObjectTests : Host
         carrier.SendMessage("OnTriggerExit", box);
         Assert.Null(player.transform.parent);
         Assert.Null(crate.transform.parent);
+    }
+
+    [Fact]
+    public void BoxTouchesPlatformsGravityCheckAndCarriedCube()
+    {
+        Box box = Add<Box>();
+        GameObject platform = Add<PlatformCollisionCheck>().gameObject;
+        box.SendMessage("OnCollisionEnter", new Collision(platform));
+        Assert.Equal((true, platform), (box.isCollidingWithPlatform, box.collidingPlatform.gameObject));
+        box.SendMessage("OnCollisionExit", new Collision(platform));
+        Assert.False(box.isCollidingWithPlatform);
+        Rigidbody body = box.gameObject.AddComponent<Rigidbody>();
+        BoxCollider own = box.gameObject.AddComponent<BoxCollider>();
+        var gravity = Make("Check", box.gameObject).AddComponent<BoxGravityCheck>();
+        gravity.SendMessage("OnTriggerEnter", own);
+        Assert.True(body.useGravity);
+        gravity.SendMessage("OnTriggerEnter", Add<Collider>());
+        Assert.False(body.useGravity);
+        gravity.SendMessage("OnTriggerExit", Add<Collider>());
+        Assert.True(body.useGravity);
+        movePlayerWithBox carry = null;
+        Engine.Build(() =>
+        {
+            carry = Add<movePlayerWithBox>();
+            carry.movingCube = own.transform;
+            carry.StaticCube = Add<BoxCollider>().transform;
+        });
+        box.transform.position = V(1, 0, 0);
+        Engine.Frame();
+        Assert.Equal(V(1, 1, 0), carry.StaticCube.position);
+    }
+
+    [Fact]
+    public void DeathZoneStopsAndFadesThePlayerAndReloads()
+    {
+        Controls();
+        Fader();
+        Load(6, () =>
+        {
+            Player();
+            Add<bl_CameraOrbit>().tag = "MainCamera";
+            DeathZone zone = Add<DeathZone>();
+            zone.playerCloths = new[] { Add<SkinnedMeshRenderer>() };
+            zone.Hair = Add<MeshRenderer>();
+        });
+        var zone = Object.FindObjectOfType<DeathZone>();
+        zone.SendMessage("OnTriggerEnter", Object.FindObjectOfType<Playermovement>().GetComponent<Collider>());
+        Assert.Null(Object.FindObjectOfType<Playermovement>());
+        Assert.False(Object.FindObjectOfType<bl_CameraOrbit>().enabled);
+        Engine.Frames(10);
+        Assert.Equal(0.2f, zone.Hair.material.floats["_PlayerFade"], 3);
+        ChangeScene();
+        Assert.NotNull(Object.FindObjectOfType<Playermovement>());
+    }
+
+    [Fact]
+    public void TrackingShotStopsThePlayerForItsLength()
+    {
+        Controls();
+        Add<Camera>().tag = "MainCamera";
+        Camera.main.transform.position = V(1, 2, 3);
+        GotTrackingShot shot = null;
+        Engine.Build(() =>
+        {
+            shot = Add<UnityEngine.Playables.PlayableDirector>().gameObject.AddComponent<GotTrackingShot>();
+            shot.VMCamBase = Make().transform;
+            shot.VMCamDolly = Make().transform;
+            shot.VMPoints.Add(Make());
+            shot.player = Player();
+            shot.AnimationLengh = 1;
+        });
+        shot.ActivateObject(null);
+        Assert.Equal((V(1, 2, 3), false), (shot.VMCamBase.position, shot.player.enabled));
+        Engine.Frames(49);
+        Assert.True(shot.VMPoints[0].activeSelf && shot.VMCamDolly.gameObject.activeSelf);
+        Engine.Frames(2);
+        Assert.True(shot.player.enabled && !shot.VMPoints[0].activeSelf && !shot.VMCamBase.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GearsPlayTheirAnimationsInTurn()
+    {
+        var gears = Add<GearsOfTimeAnimationController>();
+        gears.gameObject.AddComponent<Animator>();
+        gears.ActivateObject(null);
+        gears.ActivateObject(null);
+        Assert.Equal(new[] { "GearAnim01", "GearAnim02" }, gears.GetComponent<Animator>().triggers);
+    }
+
+    [Fact]
+    public void EnableGameObjectSwapsAfterItsTime()
+    {
+        var enabler = Add<EnableGameObject>();
+        enabler.children = new System.Collections.Generic.List<GameObject> { Make() };
+        enabler.children[0].SetActive(false);
+        enabler.DeaktivateObject = Make();
+        enabler.time = 1;
+        enabler.ActivateObject(null);
+        Engine.Frames(49);
+        Assert.False(enabler.children[0].activeSelf);
+        Engine.Frames(2);
+        Assert.True(enabler.children[0].activeSelf && !enabler.DeaktivateObject.activeSelf);
+    }
+
+    [Fact]
+    public void GeckoRunsOnceFromAFastPlayer()
+    {
+        Controls();
+        Collider player = Player().GetComponent<Collider>();
+        CheckPlayerSpeed gecko = null;
+        Engine.Build(() => (gecko = Add<CheckPlayerSpeed>()).Gecko = Add<Animator>().transform);
+        gecko.Endpoint = V(0, 0, 3);
+        gecko.speed = 1;
+        gecko.SendMessage("OnTriggerStay", player);
+        Engine.Press(KeyCode.W);
+        Engine.Frame();
+        Assert.Equal(0, gecko.Gecko.GetComponent<Animator>().GetFloat("Speed"));
+        gecko.SendMessage("OnTriggerStay", player);
+        Engine.Frames(60);
+        Assert.Equal((1f, V(0, 0, 3)), (gecko.Gecko.GetComponent<Animator>().GetFloat("Speed"), gecko.Gecko.localPosition));
+    }
+
+    [Fact]
+    public void HoverStartsAndStopsWhenTheBoxMovesAndRotatorTurns()
+    {
+        Rigidbody body = Add<Rigidbody>();
+        Animation hover = Make("Hover", body.gameObject).AddComponent<Animation>();
+        hover.AddClip(new AnimationClip(), "Hover");
+        hover.gameObject.AddComponent<hoverRandomizer>();
+        var turn = Add<rotator>();
+        Add<eintausend>();
+        Engine.Frames(250);
+        Assert.True(hover.isPlaying);
+        Assert.Equal(10f, turn.transform.eulerAngles.y, 1);
+        body.velocity = V(1, 0, 0);
+        Engine.Frame();
+        Assert.False(hover.isPlaying);
     }
 }
