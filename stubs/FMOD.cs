@@ -63,7 +63,6 @@ namespace FMOD.Studio
     {
         readonly string path;
         internal EventInstance(string path) => this.path = path;
-        public bool isValid() => path != null;
         public RESULT start()
         {
             Console.WriteLine("FMOD start " + path);

@@ -187,7 +187,6 @@ namespace UnityEngine
             coroutine.Step();
             return coroutine;
         }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component
@@ -356,7 +355,6 @@ namespace UnityEngine
     {
         static readonly System.Random random = new System.Random();
         public static int Range(int minInclusive, int maxExclusive) => random.Next(minInclusive, maxExclusive);
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 
     public static class Time
@@ -379,7 +377,6 @@ namespace UnityEngine
     {
         internal static Dictionary<Enum, float> now = new Dictionary<Enum, float>(), last = new Dictionary<Enum, float>();
         public static bool GetKeyDown(KeyCode key) => now.ContainsKey(key) && !last.ContainsKey(key);
-        public static bool GetKey(KeyCode key) => now.ContainsKey(key);
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -459,7 +456,6 @@ namespace UnityEngine
     public struct Resolution
     {
         public int width, height;
-        public override string ToString() => width + " x " + height;
     }
     public static class Screen
     {
@@ -607,13 +603,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            velocity += mode switch
-            {
-                ForceMode.VelocityChange => force,
-                ForceMode.Impulse => force / mass,
-                ForceMode.Acceleration => force * Time.deltaTime,
-                _ => force * Time.deltaTime / mass,
-            };
+            velocity += mode == ForceMode.VelocityChange ? force : force * Time.deltaTime / mass;
         }
         public void MovePosition(Vector3 position) => transform.position = position;
     }

@@ -71,6 +71,8 @@ public abstract class Host : IDisposable
         SaveSystem.SaveGame(new SaveData(image, seconds, level, index), slot);
     }
 
+    protected static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
+
     protected static GameObject Selected => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
 
     protected static Animator Fader() => Make().AddComponent<Animator>().gameObject.AddComponent<FadeBetweenScenes>().animator;

@@ -49,7 +49,6 @@ public class MenuTests : Host
         Assert.Equal("Continue", menu.StartButton.text);
         Assert.Equal((1920, 1440), (Screen.width, Screen.height));
         Assert.Same(menu.ContinueButton, Selected);
-        Screen.currentResolution = new Resolution { width = 1920, height = 1080 };
     }
 
     [Fact]

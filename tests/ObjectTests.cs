@@ -5,8 +5,6 @@ using Xunit;
 
 public class ObjectTests : Host
 {
-    static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
-
     static Door Door(bool muted = false, bool auto = false)
     {
         Door door = null;

@@ -6,8 +6,6 @@ using Xunit;
 
 public class PlayTests : Host
 {
-    static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
-
     [Fact]
     public void PlayerWalksAndPushesABoxUnlessRewindingOrBlocked()
     {
