@@ -41,6 +41,10 @@ public class PlayTests : Host
         Assert.Equal(V(0, 0, 1.2f), body.transform.position);
         zone.SendMessage("OnTriggerExit", collider);
         Assert.Equal((Vector3.zero, false), (player.BoxVector, player.animator.GetBool("IsPushing")));
+        Rigidbody echo = Add<Rigidbody>();
+        echo.velocity = V(0, 0, 1);
+        zone.SendMessage("OnTriggerStay", echo.gameObject.AddComponent<FollowSpline>().gameObject.AddComponent<Collider>());
+        Assert.Equal((V(0, 0, 1.19f), true), (body.velocity, echo.GetComponent<FollowSpline>().IsPushing));
     }
 
     [Fact]
