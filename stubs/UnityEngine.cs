@@ -47,7 +47,6 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
         public string tag = "Untagged";
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name = "New Game Object")
         {
@@ -197,7 +196,6 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -359,7 +357,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time, deltaTime, unscaledTime, unscaledDeltaTime, timeSinceLevelLoad, realtimeSinceStartup;
+        public static float time, deltaTime, timeSinceLevelLoad, realtimeSinceStartup;
         public static float timeScale = 1;
         public static int frameCount;
     }
