@@ -33,12 +33,17 @@ public class PlayerRecording : MonoBehaviour
         }
     }
 
+    private static IRewindable[] Rewindables()
+    {
+        return FindObjectsOfType<MonoBehaviour>().OfType<IRewindable>().ToArray();
+    }
+
     private void StartRecording()
     {
         recording = true;
         recordingStartPosition = transform.position;
         recordingStartTime = Time.time;
-        foreach (IRewindable rewindable in FindObjectsOfType<MonoBehaviour>().OfType<IRewindable>())
+        foreach (IRewindable rewindable in Rewindables())
         {
             rewindable.SaveProperties();
         }
@@ -50,7 +55,7 @@ public class PlayerRecording : MonoBehaviour
     {
         rewinding = true;
         transform.position = recordingStartPosition;
-        foreach (IRewindable rewindable in FindObjectsOfType<MonoBehaviour>().OfType<IRewindable>())
+        foreach (IRewindable rewindable in Rewindables())
         {
             rewindable.ResetPropertiestoTimeJump();
         }
