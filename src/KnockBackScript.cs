@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Moves the player by impacts that fade away; once they have faded the player is no longer shot
-/// by a piston.
+/// by a piston, even when a death zone has already taken its Playermovement.
 /// </summary>
 public class KnockBackScript : MonoBehaviour
 {
@@ -23,7 +23,12 @@ public class KnockBackScript : MonoBehaviour
         else if (impact != Vector3.zero)
         {
             impact = Vector3.zero;
-            GetComponent<Playermovement>().shotByPiston = false;
+            GetComponentInChildren<Animator>().SetBool("UseAPiston", false);
+            Playermovement movement = GetComponent<Playermovement>();
+            if (movement)
+            {
+                movement.shotByPiston = false;
+            }
         }
     }
 }

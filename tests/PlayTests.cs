@@ -79,6 +79,10 @@ public class PlayTests : Host
         Assert.True(player.transform.position.z > 0.1f);
         Engine.Frames(100);
         Assert.False(player.shotByPiston);
+        shooter.AddForce();
+        Object.Destroy(player);
+        Engine.Frames(100);
+        Assert.False(player.animator.GetBool("UseAPiston"));
         piston piston = null;
         Engine.Build(() => (piston = Make().AddComponent<BoxCollider>().gameObject.AddComponent<Rigidbody>().gameObject.AddComponent<piston>()).Floor = Make().AddComponent<MeshCollider>().gameObject);
         Engine.Frame();
