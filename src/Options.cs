@@ -29,6 +29,7 @@ public class Options : MonoBehaviour
 		QualitySettings.vSyncCount = VsyncSideSelector.currentItem;
 		setAntiAliasing();
 		setFOV(FOVSlider.value);
+		setResolution(ResolutionSideSelector.currentItem);
 
 	}
 	void Awake()
@@ -50,6 +51,10 @@ public class Options : MonoBehaviour
 		for (int i = 0; i < resolutions.Length; i++)
 		{
 			ResolutionSideSelector.items.Add(resolutions[i].width + " x " + resolutions[i].height);
+			if (resolutions[i].width == Screen.width && resolutions[i].height == Screen.height)
+			{
+				ResolutionSideSelector.currentItem = i;
+			}
 		}
 		pasteValues();
 	}

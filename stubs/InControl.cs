@@ -61,6 +61,7 @@ namespace InControl
     public class BindingListenOptions
     {
         public bool IncludeControllers = true;
+        public bool IncludeMouseButtons = false;
         /// <summary>Called with each binding found while listening; false rejects it.</summary>
         public Func<PlayerAction, BindingSource, bool> OnBindingFound;
     }
@@ -187,7 +188,7 @@ namespace InControl
                 BindingSource binding = control switch
                 {
                     KeyCode key when Enum.TryParse(key.ToString(), out Key found) => new KeyBindingSource(found),
-                    Mouse mouse when mouse <= Mouse.MiddleButton => new MouseBindingSource(mouse),
+                    Mouse mouse when mouse <= Mouse.MiddleButton && ListenOptions.IncludeMouseButtons => new MouseBindingSource(mouse),
                     InputControlType device when ListenOptions.IncludeControllers => new DeviceBindingSource(device),
                     _ => null,
                 };

@@ -50,10 +50,10 @@ public class OptionsTests : Host
         PlayerPrefs.SetInt("AntiAliasing", 2);
         QualitySettings.SetQualityLevel(3);
         QualitySettings.vSyncCount = 0;
-        Screen.fullScreen = false;
+        Screen.SetResolution(1920, 1080, false);
         Options options = Options();
         Assert.Equal(new[] { 1f, 0.5f, 0.25f, 1f }, options.SoundSlider.Select(s => s.value));
-        Assert.Equal(new[] { 3, 0, 2, 1 }, new[] { options.QualitySideSelector, options.VsyncSideSelector, options.AntiAliasingSideSelector, options.FullScreenSideSelector }.Select(s => s.currentItem));
+        Assert.Equal(new[] { 3, 0, 2, 1, 1 }, new[] { options.QualitySideSelector, options.VsyncSideSelector, options.AntiAliasingSideSelector, options.FullScreenSideSelector, options.ResolutionSideSelector }.Select(s => s.currentItem));
         Assert.Equal((80f, 80f), (options.FOVSlider.value, Camera.main.fieldOfView));
         Assert.Equal(new[] { "Monitor 1" }, options.DisplaySideSelector.items);
         Assert.Equal(new[] { "1280 x 720", "1920 x 1080" }, options.ResolutionSideSelector.items);
@@ -62,6 +62,7 @@ public class OptionsTests : Host
     [Fact]
     public void ApplyAndSetSettings()
     {
+        Screen.SetResolution(1920, 1080, true);
         Options options = Options();
         options.QualitySideSelector.currentItem = 1;
         options.FullScreenSideSelector.currentItem = 1;
@@ -69,7 +70,7 @@ public class OptionsTests : Host
         options.AntiAliasingSideSelector.currentItem = 1;
         options.FOVSlider.value = 70;
         options.applySettings();
-        Assert.Equal((1, 0, false, 2, 1), (QualitySettings.GetQualityLevel(), PlayerPrefs.GetInt("UnitySelectMonitor"), Screen.fullScreen, QualitySettings.vSyncCount, PlayerPrefs.GetInt("AntiAliasing")));
+        Assert.Equal((1, 0, false, 2, 1, 1920), (QualitySettings.GetQualityLevel(), PlayerPrefs.GetInt("UnitySelectMonitor"), Screen.fullScreen, QualitySettings.vSyncCount, PlayerPrefs.GetInt("AntiAliasing"), Screen.width));
         Assert.Equal((70f, 70f), (Camera.main.fieldOfView, PlayerPrefs.GetFloat("FOV")));
         options.setVolume(0.1f);
         options.setMusicVolume(0.2f);
@@ -78,7 +79,8 @@ public class OptionsTests : Host
         Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.4f }, new[] { "bus:/", "bus:/Music", "bus:/SFX", "bus:/Ambient" }.Select(Volume));
         options.setfullscreen(0);
         Assert.True(Screen.fullScreen);
-        options.setResolution(0);
+        options.ResolutionSideSelector.currentItem = 0;
+        options.applySettings();
         Assert.Equal((1280, 720), (Screen.width, Screen.height));
     }
 
@@ -140,6 +142,7 @@ public class OptionsTests : Host
         BindingTest rebind = Rebinder();
         rebind.RebindKeys();
         Tap(InputControlType.Action2);
+        Tap(Mouse.LeftButton);
         Assert.True(rebind.Bindwindow.activeSelf);
         Tap(KeyCode.K);
         string[] rebound = { "DeviceBindingSource:Action1", "KeyBindingSource:K" };
