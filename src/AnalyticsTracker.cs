@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -17,6 +18,7 @@ public class AnalyticsTracker : MonoBehaviour
     private float fps = 0.0f;
     private float updateRate = 4.0f;  // 4 updates per sec.
     private float LevelStartTime;
+    private int latestLevelIndex = -1;
 
     private void Awake()
     {
@@ -57,9 +59,11 @@ public class AnalyticsTracker : MonoBehaviour
         {
             Information.levelTimes.Add(scene.name,Time.timeSinceLevelLoad);
         }
-        // Keeps the name of the level with the highest build index seen so far.
-        if (scene.buildIndex > SceneManager.GetSceneByName(Information.latestLevelPlayed).buildIndex ||string.IsNullOrEmpty(Information.latestLevelPlayed) )
+        // Keeps the name of the level with the highest build index seen so far, and that index, as
+        // the level is no longer loaded.
+        if (scene.buildIndex > latestLevelIndex ||string.IsNullOrEmpty(Information.latestLevelPlayed) )
         {
+            latestLevelIndex = scene.buildIndex;
             Information.latestLevelPlayed = scene.name;
         }
         string outputstring = ClassToString(Information);
@@ -74,8 +78,10 @@ public class AnalyticsTracker : MonoBehaviour
         System.Reflection.FieldInfo[] fields = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
         for (int i = 0; i < fields.Length; i ++)
         {
-            // One "name,value" line for each public instance field of GameInformation.
-            output += fields[i].Name + "," + fields[i].GetValue(GameInformation) + "\n";
+            // One "name,value" line for each public instance field of GameInformation; the level
+            // times as "level:seconds" pairs separated by semicolons.
+            object value = fields[i].GetValue(GameInformation);
+            output += fields[i].Name + "," + (value is Dictionary<string, float> times ? string.Join(";", times.Select(t => t.Key + ":" + t.Value)) : value) + "\n";
         }
         return output;
     }

@@ -46,7 +46,10 @@ public class EULA_Handler : MonoBehaviour
     {
         File.WriteAllText(Application.persistentDataPath + "/allowDataSending.txt", allow.ToString());
 
-        Destroy(Stattracker);
+        if (!allow)
+        {
+            Destroy(Stattracker);
+        }
 
         gameObject.SetActive(false);
     }

@@ -187,7 +187,7 @@ public class MenuTests : Host
         Assert.True(first.GermanEULA.activeSelf && !first.EnglishEULA.activeSelf);
         first.AnswerEULA(true);
         Assert.Equal("True", File.ReadAllText(dir + "/allowDataSending.txt"));
-        Assert.False(firstTracker);
+        Assert.True(firstTracker);
         Assert.False(first.gameObject.activeSelf);
         Assert.False(Eula(out GameObject kept));
         Assert.True(kept);
@@ -204,9 +204,9 @@ public class MenuTests : Host
         SceneManager.LoadSceneAsync(0);
         Engine.Frames(10);
         Assert.True(File.Exists(dir + "/DataSender.exe"));
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 5; i++)
         {
-            SceneManager.LoadSceneAsync(1);
+            SceneManager.LoadSceneAsync(1 - i % 2);
             Engine.Frames(10 * (i + 1));
         }
         var tracker = Assert.Single(Object.FindObjectsOfType<AnalyticsTracker>());
@@ -214,7 +214,7 @@ public class MenuTests : Host
         Assert.Equal("Level1", Assert.Single(info.levelTimes.Keys));
         Assert.Equal(0.2f, info.levelTimes["Level1"], 3);
         Assert.InRange(info.averageFPS, 40, 55);
-        Assert.Contains("latestLevelPlayed,Level1", File.ReadAllText(dir + "/Info.csv"));
+        Assert.Contains("latestLevelPlayed,Level1\nlevelTimes,Level1:", File.ReadAllText(dir + "/Info.csv"));
         Application.Quit();
         Assert.False(Engine.running);
     }
