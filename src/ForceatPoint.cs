@@ -63,7 +63,7 @@ public class ForceatPoint : MonoBehaviour
             rb.GetComponentInChildren<Animator>().SetTrigger("StartJump");
             rb.GetComponentInChildren<Animator>().SetBool("UseAPiston", true);
 
-            Vector3 rotation = Quaternion.AngleAxis(transform.parent.rotation.y, Vector3.up) * new Vector3(ShootingVector.x, 0, ShootingVector.z);
+            Vector3 rotation = Quaternion.AngleAxis(transform.parent.rotation.eulerAngles.y, Vector3.up) * new Vector3(ShootingVector.x, 0, ShootingVector.z);
             rb.transform.GetChild(0).rotation = Quaternion.LookRotation(rotation, Vector3.up);
         }
     }

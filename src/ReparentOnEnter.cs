@@ -74,11 +74,13 @@ public class ReparentOnEnter : MonoBehaviour
 
     private void ResetParent(Collider other)
     {
-        if (other.gameObject.GetComponent<Playermovement>())
+        // Only while this zone still carries it: a zone entered since then keeps it.
+        Transform carrier = toTransformsParentInstead ? transform.parent : transform;
+        if (other.gameObject.GetComponent<Playermovement>() && other.transform.parent == carrier)
         {
             other.transform.SetParent(previousPlayerParent);
         }
-        if (other.gameObject.GetComponent<Box>() && reparentCubes)
+        if (other.gameObject.GetComponent<Box>() && reparentCubes && other.transform.parent.parent == carrier)
         {
             other.transform.parent.SetParent(previousBoxParent);
         }

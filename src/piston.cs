@@ -21,14 +21,14 @@ public class piston : MonoBehaviour
     }
     void FixedUpdate()
     {
-        // Vector3 equality tolerates tiny differences, so force is applied until the position
-        // comes that close to Endpoint.
-        if (transform.position != Endpoint)
+        // Force is applied until the piston has come as far from Startpoint as Endpoint lies, so a
+        // step past Endpoint stops it too.
+        if (Vector3.Distance(transform.position, Startpoint) < Vector3.Distance(Endpoint, Startpoint))
         {
             Debug.Log(" added force");
             rb.AddForce(transform.forward * -2000);
         }
-        else if (transform.position == Endpoint)
+        else
         {
             rb.velocity = Vector3.zero;
         }

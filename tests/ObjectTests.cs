@@ -165,9 +165,10 @@ public class ObjectTests : Host
         mover.SaveProperties();
         mover.ResetPropertiestoTimeJump();
         Assert.Equal(V(0, 0, 1), At(mover));
+        Add<ReparentOnEnter>().SendMessage("OnTriggerEnter", player);
         carrier.SendMessage("OnTriggerExit", player);
         carrier.SendMessage("OnTriggerExit", box);
-        Assert.Null(player.transform.parent);
+        Assert.Equal("ReparentOnEnter", player.transform.parent.name);
         Assert.Null(crate.transform.parent);
     }
 

@@ -87,8 +87,7 @@ public class PlayTests : Host
         Engine.Build(() => (piston = Make().AddComponent<BoxCollider>().gameObject.AddComponent<Rigidbody>().gameObject.AddComponent<piston>()).Floor = Make().AddComponent<MeshCollider>().gameObject);
         Engine.Frame();
         Assert.True(piston.rb.velocity.z < 0);
-        piston.transform.position = piston.Endpoint;
-        Engine.Frame();
+        Engine.Frames(3);
         Assert.Equal(Vector3.zero, piston.rb.velocity);
     }
 
