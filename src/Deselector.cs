@@ -5,11 +5,21 @@ public class Deselector : MonoBehaviour
 {
     [HideInInspector]
     public GameObject ControllerSelectObject;
+    bool started;
     // Start is called before the first frame update
     void Start()
     {
-        // Subscribed in Start but removed in OnDisable, so a re-enabled object no longer reacts.
+        // Subscribed first in Start, once CutomInput's Awake has made Characterinput; OnDisable
+        // removes it and OnEnable adds it again.
         CutomInput.Characterinput.OnLastInputTypeChanged += Characterinput_OnLastInputTypeChanged;
+        started = true;
+    }
+    void OnEnable()
+    {
+        if (started)
+        {
+            CutomInput.Characterinput.OnLastInputTypeChanged += Characterinput_OnLastInputTypeChanged;
+        }
     }
     public void OnDisable()
     {

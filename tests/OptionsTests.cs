@@ -191,6 +191,8 @@ public class OptionsTests : Host
         Tap(Mouse.NegativeX);
         Assert.True(keys.activeSelf && !pad.activeSelf);
         Assert.Null(Selected);
+        deselector.enabled = false;
+        deselector.enabled = true;
         Tap(KeyCode.W);
         Assert.Same(deselector.ControllerSelectObject, Selected);
     }
