@@ -10,6 +10,7 @@ public class Pausemenu : MonoBehaviour
 {
 	public GameObject pause;
 	Texture2D SaveScreenshot;
+	float playTimeStart;
 	public RawImage saveImage;
 	public TMP_Text SaveText;
 	public GameObject NavigationMenu;
@@ -40,6 +41,7 @@ public class Pausemenu : MonoBehaviour
 		{
 			SceneManager.sceneLoaded += SceneManager_sceneLoaded;
 			instance = gameObject;
+			playTimeStart = Time.time;
 		}
 	}
 
@@ -106,11 +108,13 @@ public class Pausemenu : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Restores scaled time and locks and hides the cursor for play.
+	/// Restores scaled time, locks and hides the cursor for play and frees the screenshot, as closing
+	/// by key does.
 	/// </summary>
 	public void Resume()
 	{
 		pause.SetActive(false);
+		Destroy(SaveScreenshot);
 		Cursor.lockState = CursorLockMode.None;
 		Cursor.lockState = CursorLockMode.Locked;
 		Cursor.visible = false;
@@ -242,15 +246,17 @@ public class Pausemenu : MonoBehaviour
 			// opened.
 			System.IO.File.WriteAllBytes(path, SaveScreenshot.EncodeToPNG());
 			int timeElapsed;
+			// Only the whole seconds played since this menu came up or since the last save are added;
+			// the rest carries over to the next save. E.g. 125.7 s plus a stored 300 gives 425.
+			int playedTime = (int)(Time.time - playTimeStart);
+			playTimeStart += playedTime;
 			if (loadsave != null)
 			{
-				// Time.time counts from app start and is truncated, e.g. 125.7 s plus a stored 300
-				// gives 425.
-				timeElapsed = (int)Time.time + loadsave.timeElapsed;
+				timeElapsed = playedTime + loadsave.timeElapsed;
 			}
 			else
 			{
-				timeElapsed = (int)Time.time;
+				timeElapsed = playedTime;
 			}
 			string levelName = SceneManager.GetActiveScene().name;
 			int levelIndex = SceneManager.GetActiveScene().buildIndex;

@@ -59,6 +59,7 @@ public class PauseTests : Host
         Assert.True(menu.pause.activeSelf);
         menu.Resume();
         Assert.Equal((false, 1f, CursorLockMode.Locked), (menu.pause.activeSelf, Time.timeScale, Cursor.lockState));
+        Assert.False(menu.saveImage.texture);
     }
 
     [Fact]
@@ -116,6 +117,8 @@ public class PauseTests : Host
         Engine.Frames(10);
         Assert.False(Confirmed(menu.SaveMenu));
         Assert.True(menu.NavigationMenu.activeSelf);
+        menu.Save();
+        Assert.Equal(103, SaveSystem.LoadData(2).timeElapsed);
     }
 
     [Fact]
