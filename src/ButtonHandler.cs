@@ -81,7 +81,6 @@ public class buttonhandler : MonoBehaviour
                 }
             }
             CheckForSavegame();
-            return;
         }
         else
         {
@@ -103,7 +102,6 @@ public class buttonhandler : MonoBehaviour
                     }
                 }
                 CheckForSavegame();
-                return;
             }
             else
             {
