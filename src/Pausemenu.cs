@@ -49,9 +49,9 @@ public class Pausemenu : MonoBehaviour
 	/// Removes itself when build index 0, 10 or 11 loads. Once destroyed, the static instance
 	/// compares equal to null under Unity's equality, so a later pause menu can take over.
 	/// </summary>
-	private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+	private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
 	{
-		if (arg0.buildIndex == 0 || arg0.buildIndex == 11 || arg0.buildIndex == 10)
+		if (scene.buildIndex == 0 || scene.buildIndex == 11 || scene.buildIndex == 10)
 		{
 			Destroy(gameObject);
 		}
@@ -240,7 +240,7 @@ public class Pausemenu : MonoBehaviour
 			}
 			int slotnumber = PlayerPrefs.GetInt("currentUsedSave");
 			// The old save is read first so that play time accumulates across sessions.
-			SaveData loadsave = SaveSystem.LoadData(slotnumber);
+			SaveData oldSave = SaveSystem.LoadData(slotnumber);
 			string path = Application.persistentDataPath + "/images/saveimage" + slotnumber.ToString() + ".png";
 			// Overwrites saveimageN.png for this slot with the screenshot taken when the menu
 			// opened.
@@ -250,9 +250,9 @@ public class Pausemenu : MonoBehaviour
 			// the rest carries over to the next save. E.g. 125.7 s plus a stored 300 gives 425.
 			int playedTime = (int)(Time.time - playTimeStart);
 			playTimeStart += playedTime;
-			if (loadsave != null)
+			if (oldSave != null)
 			{
-				timeElapsed = playedTime + loadsave.timeElapsed;
+				timeElapsed = playedTime + oldSave.timeElapsed;
 			}
 			else
 			{
@@ -305,7 +305,6 @@ public class Pausemenu : MonoBehaviour
 			EventSystem.current.SetSelectedGameObject(NavigationButton);
 		}
 		GetComponent<Deselector>().ControllerSelectObject = NavigationButton;
-		int test = (int)Time.time;
 
 		Cursor.lockState = CursorLockMode.Confined;
 		Cursor.visible = true;
