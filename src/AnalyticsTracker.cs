@@ -39,15 +39,15 @@ public class AnalyticsTracker : MonoBehaviour
     }
     private void OnApplicationQuit()
     {
-        Process listFiles;
-        listFiles = new Process();
-        listFiles.StartInfo = new ProcessStartInfo(Application.dataPath + "/DataSender.exe", Application.persistentDataPath + "/Info.csv");
-        listFiles.StartInfo.CreateNoWindow = true;
-        listFiles.Start();
+        Process dataSender;
+        dataSender = new Process();
+        dataSender.StartInfo = new ProcessStartInfo(Application.dataPath + "/DataSender.exe", Application.persistentDataPath + "/Info.csv");
+        dataSender.StartInfo.CreateNoWindow = true;
+        dataSender.Start();
         SceneManager.sceneUnloaded -= LevelTime;
 
         // Quitting waits until the sender process has exited.
-        listFiles.WaitForExit();
+        dataSender.WaitForExit();
     }
 
 
