@@ -70,15 +70,13 @@ public class FollowSpline : MonoBehaviour
             currentlerptime += Time.deltaTime;
             lerptime = splineVectors[currentPoint + 1].timestamp - splineVectors[currentPoint].timestamp;
 
-            Vector3 placeholder = splineVectors[currentPoint + 1].positionVector - splineVectors[currentPoint].positionVector;
+            Vector3 segment = splineVectors[currentPoint + 1].positionVector - splineVectors[currentPoint].positionVector;
 
-            float placeholderfloat = placeholder.magnitude;
+            float segmentLength = segment.magnitude;
 
-            float time = (splineVectors[currentPoint + 1].timestamp - splineVectors[currentPoint].timestamp);
+            velocityFromPoint = segment / lerptime;
 
-            velocityFromPoint = placeholder / time;
-
-            if (!GetComponent<Rigidbody>().isKinematic && placeholderfloat > 0.05f)
+            if (!GetComponent<Rigidbody>().isKinematic && segmentLength > 0.05f)
             {
                 Mesh.transform.rotation = Quaternion.LookRotation(new Vector3(velocityFromPoint.x, 0, velocityFromPoint.z), Vector3.up);
             }
