@@ -137,25 +137,25 @@ public class BlockPushZone : MonoBehaviour
         if(FindObjectOfType<PlayerRecording>().rewinding){
             return;
         }
-        Vector3 X = new Vector3(0, 0, 0);
+        Vector3 pushVelocity = Vector3.zero;
         if (other.GetComponent<Playermovement>())
         {
-            X = other.GetComponent<Playermovement>().moveDirection * 1;
-            X.y = 0;
-            if (direction == PushDirection.NegX || direction == PushDirection.PosX) X.z = 0;
-            else X.x = 0;
+            pushVelocity = other.GetComponent<Playermovement>().moveDirection;
+            pushVelocity.y = 0;
+            if (direction == PushDirection.NegX || direction == PushDirection.PosX) pushVelocity.z = 0;
+            else pushVelocity.x = 0;
         }
         else
         {
             other.GetComponent<FollowSpline>().IsPushing = true;
-            X = other.GetComponent<Rigidbody>().velocity * 1.19f;
-            X.y = 0;
-            if (direction == PushDirection.NegX || direction == PushDirection.PosX) X.z = 0;
-            else X.x = 0;
+            pushVelocity = other.GetComponent<Rigidbody>().velocity * 1.19f;
+            pushVelocity.y = 0;
+            if (direction == PushDirection.NegX || direction == PushDirection.PosX) pushVelocity.z = 0;
+            else pushVelocity.x = 0;
         }
         if (!opposingPushzone.isColliding)
         {
-            transform.parent.GetComponent<Rigidbody>().velocity = X * 1;
+            transform.parent.GetComponent<Rigidbody>().velocity = pushVelocity;
         }
     }
 
