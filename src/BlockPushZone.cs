@@ -16,16 +16,16 @@ public class BlockPushZone : MonoBehaviour
         switch (direction)
         {
             case PushDirection.NegX:
-                movedirection = new Vector3(-1, 0, 0);
+                movedirection = Vector3.left;
                 break;
             case PushDirection.NegZ:
-                movedirection = new Vector3(0, 0, -1);
+                movedirection = Vector3.back;
                 break;
             case PushDirection.PosX:
-                movedirection = new Vector3(1, 0, 0);
+                movedirection = Vector3.right;
                 break;
             case PushDirection.PosZ:
-                movedirection = new Vector3(0, 0, 1);
+                movedirection = Vector3.forward;
                 break;
         }
     }
