@@ -54,17 +54,17 @@ public class ForceatPoint : MonoBehaviour
             rb.AddForce(10 * ShootingVector.normalized, ForceMode.VelocityChange);
 
         }
-        foreach (KnockBackScript rb in KBobjects)
+        foreach (KnockBackScript knockBack in KBobjects)
         {
-            rb.gameObject.transform.position = new Vector3(transform.position.x, transform.position.y + 0.4f, transform.position.z);
-            rb.AddImpact(ShootingVector, force);
-            rb.GetComponent<Playermovement>().moveDirection = Vector3.zero;
-            rb.GetComponent<Playermovement>().shotByPiston = true;
-            rb.GetComponentInChildren<Animator>().SetTrigger("StartJump");
-            rb.GetComponentInChildren<Animator>().SetBool("UseAPiston", true);
+            knockBack.gameObject.transform.position = new Vector3(transform.position.x, transform.position.y + 0.4f, transform.position.z);
+            knockBack.AddImpact(ShootingVector, force);
+            knockBack.GetComponent<Playermovement>().moveDirection = Vector3.zero;
+            knockBack.GetComponent<Playermovement>().shotByPiston = true;
+            knockBack.GetComponentInChildren<Animator>().SetTrigger("StartJump");
+            knockBack.GetComponentInChildren<Animator>().SetBool("UseAPiston", true);
 
-            Vector3 rotation = Quaternion.AngleAxis(transform.parent.rotation.eulerAngles.y, Vector3.up) * new Vector3(ShootingVector.x, 0, ShootingVector.z);
-            rb.transform.GetChild(0).rotation = Quaternion.LookRotation(rotation, Vector3.up);
+            Vector3 lookDirection = Quaternion.AngleAxis(transform.parent.rotation.eulerAngles.y, Vector3.up) * new Vector3(ShootingVector.x, 0, ShootingVector.z);
+            knockBack.transform.GetChild(0).rotation = Quaternion.LookRotation(lookDirection, Vector3.up);
         }
     }
 
