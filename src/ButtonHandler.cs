@@ -112,7 +112,7 @@ public class buttonhandler : MonoBehaviour
 
 
         Resolution aResolution = Screen.currentResolution;
-        float currentAspectRatio = (float)aResolution.width / (float)aResolution.height;
+        float currentAspectRatio = (float)aResolution.width / aResolution.height;
 
         int width = 0;
         int height = 0;
@@ -163,10 +163,10 @@ public class buttonhandler : MonoBehaviour
 
 
     //This Function is used on the timejump mainmenu page
-    public void levelselectionButton(int tomainmenu)
+    public void levelselectionButton(int page)
     {
 
-        switch (tomainmenu)
+        switch (page)
         {
             case 1:
                 mainmenu.SetActive(true);
