@@ -61,14 +61,14 @@ public class Options : MonoBehaviour
 	void pasteValues()
 	{
 		int i;
-		float Volume;
-		float VCA;
+		float finalVolume;
+		float volume;
 
 		// getVolume's second out value, the final volume, is what the slider receives.
 		for (i = 0; i < Soundchannels.Length; i++)
 		{
-			Soundchannels[i].getVolume(out VCA, out Volume);
-			SoundSlider[i].value = Volume;
+			Soundchannels[i].getVolume(out volume, out finalVolume);
+			SoundSlider[i].value = finalVolume;
 		}
 		// Fullscreen index 0 means fullscreen and 1 windowed, matching setfullscreen.
 		FullScreenSideSelector.currentItem = 0;
@@ -131,9 +131,9 @@ public class Options : MonoBehaviour
 	{
 		PlayerPrefs.SetInt("AntiAliasing", AntiAliasingSideSelector.currentItem);
 	}
-	public void setfullscreen(int checkbox)
+	public void setfullscreen(int item)
 	{
-		if (checkbox == 0)
+		if (item == 0)
 		{
 			Screen.fullScreen = true;
 		}
