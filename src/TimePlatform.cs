@@ -48,22 +48,22 @@ public class TimePlatform : MonoBehaviour
 
     public void pathTransfer()
     {
-        FollowSpline tempFollowSpline = belongingEcho.GetComponent<FollowSpline>();
+        FollowSpline echo = belongingEcho.GetComponent<FollowSpline>();
 
         if (splineVectors.Count > 0)
         {
-            tempFollowSpline.transform.position = splineVectors[0].positionVector;
+            echo.transform.position = splineVectors[0].positionVector;
         }
-        tempFollowSpline.splineVectors = splineVectors;
-        tempFollowSpline.currentPoint = 0;
-        StartCoroutine(allowFollowTimeOffest(tempFollowSpline));
+        echo.splineVectors = splineVectors;
+        echo.currentPoint = 0;
+        StartCoroutine(allowFollowTimeOffest(echo));
     }
 
-    IEnumerator allowFollowTimeOffest(FollowSpline tempFollowSpline)
+    IEnumerator allowFollowTimeOffest(FollowSpline echo)
     {
-        tempFollowSpline.PlayDisolveAnimation();
+        echo.PlayDisolveAnimation();
         yield return new WaitForSeconds(EchoTimeOffest);
-        tempFollowSpline.allowtoFollow = true;
+        echo.allowtoFollow = true;
     }
 
     public void ClearPath()
