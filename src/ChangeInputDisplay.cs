@@ -20,9 +20,9 @@ public class ChangeInputDisplay : MonoBehaviour
         CutomInput.Characterinput.OnLastInputTypeChanged -= Characterinput_OnLastInputTypeChanged;
 
     }
-    private void Characterinput_OnLastInputTypeChanged(BindingSourceType obj)
+    private void Characterinput_OnLastInputTypeChanged(BindingSourceType inputType)
     {
-        switch (obj)
+        switch (inputType)
         {
             // None leaves both panels as they are.
             case BindingSourceType.None:

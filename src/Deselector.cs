@@ -26,9 +26,9 @@ public class Deselector : MonoBehaviour
         CutomInput.Characterinput.OnLastInputTypeChanged -= Characterinput_OnLastInputTypeChanged;
 
     }
-    private void Characterinput_OnLastInputTypeChanged(BindingSourceType obj)
+    private void Characterinput_OnLastInputTypeChanged(BindingSourceType inputType)
     {
-        switch (obj)
+        switch (inputType)
         {
             // None keeps the current selection.
             case BindingSourceType.None:
