@@ -35,7 +35,7 @@ public class DeathZone : MonoBehaviour
     {
         if (enableFade)
         {
-            Invis += 1f * Time.deltaTime;
+            Invis += Time.deltaTime;
             foreach(SkinnedMeshRenderer sm in playerCloths){
                 sm.material.SetFloat("_PlayerFade", Invis);
 
