@@ -14,8 +14,8 @@ public class OptionsMenusButtons : MonoBehaviour
 	void OnEnable()
 	{
 		Optionsmenu(1);
-		Button[] button = gameObject.transform.GetComponentsInChildren<Button>();
-		foreach (var item in button)
+		Button[] buttons = gameObject.transform.GetComponentsInChildren<Button>();
+		foreach (var item in buttons)
 		{
 			if (item.gameObject.name == "Video")
 			{
